@@ -15,7 +15,7 @@ public static class Scenes
     public const int Count = 10;
 
     static readonly string[] modeTexts = { "", "CLASSIC", "BALLOON RIGHT", "TRIPPY", "COLOSSUS", "ELECTRIC AVE", "FLIGHT WITH A TRAIL", "WORD OF BALLOONS", "BALLOON LIGHT" };
-    static readonly string[] funAmounts = { "", "10", "20", "30", "40", "50", "60", "70", "80" };
+    static readonly string[] funAmounts = { "", "10%", "20%", "30%", "40%", "50%", "60%", "70%", "80%" };
 
     // Where the level runs: classic and most modes toward -x, balloon right toward +x, shark attack up.
     static Vector2 ahead;
