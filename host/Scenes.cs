@@ -266,8 +266,8 @@ public static class Scenes
         // The pause room, far from the level.
         Make("PauseCanvas", 500, 500);
         Platform("Platform", 500, 498.5f, 30).tag = index == 9 ? "BottomOfScreen" : "Platform";
-        PauseBalloon("ResumeBalloon", 496).resumeGame = true;
-        PauseBalloon("QuitBalloon", 504).quitGame = true;
+        PauseBalloon("ResumeBalloon", 497).resumeGame = true;
+        PauseBalloon("QuitBalloon", 503).quitGame = true;
         if (index == 9)
         {
             Box(Art(Make("CreditsMenu", 510, 500, null, "CreditsMenu"), "credits").gameObject, 2, 4);
@@ -333,7 +333,7 @@ public static class Scenes
     {
         var balloon = Make(name, x, 500, null, "SceneBalloon");
         Art(balloon, name);
-        Box(balloon, 1.5f, 2);
+        Box(balloon, 1.5f, 3);
         balloon.AddComponent<Animator>();
         return balloon.AddComponent<slbScript>();
     }
