@@ -132,7 +132,7 @@ public static class Scenes
         cam.position = new Vector3(0, 0, -10);
         camera.AddComponent<Camera>().orthographicSize = index == 4 ? 15 : 10;
         var script = camera.AddComponent<CameraScript>();
-        script.scrollSpeed = index == 0 || index == 4 ? 0 : index == 9 ? 1.5f : 3 * ahead.x;
+        script.scrollSpeed = index == 0 || index == 4 ? 0 : index == 9 ? 0.5f : 3 * ahead.x;
         script.SOTCMode = index == 4;
         script.camSpeed = 2;
         script.windowDist = 3;
