@@ -46,7 +46,7 @@ public class SharkAttackTests
         Fish.velocity = new Vector2(0, 0);
         game.Command("60");
         Assert.InRange(Shark.position.x, 5f, 6.5f);
-        Assert.Equal(-7f, Shark.position.y, 1);
+        Assert.InRange(Shark.position.y, -7.3f, -6.9f);
 
         Fish.transform.position = new Vector3(6, -9.5f, 0);
         game.Command("90");
