@@ -456,15 +456,16 @@ public static class Scenes
 
     static void Sun()
     {
-        var sun = Make("Sun", 8, 6, cam, "Sun");
-        sun.transform.localPosition = new Vector3(8, 6, 10);
+        // Positions near the middle, where the float steps of its approach still reach them.
+        var sun = Make("Sun", 3, 3.5f, cam, "Sun");
+        sun.transform.localPosition = new Vector3(3, 3.5f, 10);
         Art(sun, "sun");
         sun.AddComponent<Animator>();
         Sound(sun, "sunLaugh");
         Box(sun, 2, 2);
         Box(sun, 8, 8, true);
         var control = sun.AddComponent<SunControl>();
-        control.positionsToMoveTo = new[] { new Vector3(8, 6, 10), new Vector3(-8, 6, 10), new Vector3(0, 7, 10) };
+        control.positionsToMoveTo = new[] { new Vector3(3, 3.5f, 10), new Vector3(-3, 3.5f, 10), new Vector3(0, 2.5f, 10) };
         control.enlargeSize = new Vector3(2, 2, 1);
         control.moveTimer = control.moveTimerOG = 6;
         control.moveSpeed = 2;
