@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 
@@ -6,7 +7,8 @@ static class Play
 {
     public static Game Start(int scene, TextWriter output = null)
     {
-        PlayerPrefs.file = Path.GetTempFileName();
+        PlayerPrefs.file = Path.Combine(AppContext.BaseDirectory, "TestPrefs.txt");
+        File.Delete(PlayerPrefs.file);
         return new Game(scene, output ?? TextWriter.Null);
     }
 
