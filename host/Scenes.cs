@@ -220,9 +220,10 @@ public static class Scenes
 
         // The shark's cage: red platforms that go once every mode has been played.
         Box(Art(Make("Shark", 17, -1.25f, null, "Shark"), "shark").gameObject, 2, 1.5f);
-        Platform("RedPlatform", 17, 0.5f, 3).GetComponent<SpriteRenderer>().color = new Color(1, 0, 0, 1);
-        Platform("RedPlatform", 17, 2, 3).GetComponent<SpriteRenderer>().color = new Color(1, 0, 0, 1);
-        Platform("RedPlatform", 17, 3.5f, 3).GetComponent<SpriteRenderer>().color = new Color(1, 0, 0, 1);
+        foreach (float y in new[] { 0.5f, 2, 3.5f })
+        {
+            Platform("RedPlatform", 17, y, 3).GetComponent<SpriteRenderer>().color = new Color(1, 0, 0, 1);
+        }
     }
 
     static GameObject Platform(string name, float x, float y, float width)
@@ -408,12 +409,14 @@ public static class Scenes
         Object.Instantiate(river, Along(145, 0), Quaternion.identity);
 
         // Water zones come in twins, so that neither copies itself.
-        var water = Make("WaterZone", 0, 0, null, "WaterZone");
-        Box(water, ahead.x != 0 ? 4 : 40, ahead.x != 0 ? 20 : 4, true);
-        Art(water, "water");
-        var twin = Make("WaterZone", 0, 0, null, "WaterZone");
-        Box(twin, ahead.x != 0 ? 4 : 40, ahead.x != 0 ? 20 : 4, true);
-        Art(twin, "water");
+        GameObject Water()
+        {
+            var zone = Make("WaterZone", 0, 0, null, "WaterZone");
+            Box(zone, ahead.x != 0 ? 4 : 40, ahead.x != 0 ? 20 : 4, true);
+            Art(zone, "water");
+            return zone;
+        }
+        GameObject water = Water(), twin = Water();
         water.AddComponent<WaterSpawner>().screenOfWaterPrefab = Engine.Template(twin);
         twin.AddComponent<WaterSpawner>().screenOfWaterPrefab = Engine.Template(water);
         Object.Instantiate(water, Along(70, 0), Quaternion.identity);

@@ -106,7 +106,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public PhysicsMaterial2D sharedMaterial;
-        public Vector2 size = new Vector2(1, 1);
 
         internal Rigidbody2D body => GetComponentInParent<Rigidbody2D>();
 
@@ -114,12 +113,16 @@ namespace UnityEngine
         {
             Vector3 c = transform.position, s = transform.localScale;
             for (Transform p = transform.parent; p != null; p = p.parent) s = Vector3.Scale(s, p.localScale);
+            Vector2 size = ((BoxCollider2D)this).size;
             float hx = Mathf.Abs(size.x * s.x) / 2, hy = Mathf.Abs(size.y * s.y) / 2;
             return (c.x - hx, c.y - hy, c.x + hx, c.y + hy);
         }
     }
 
-    public class BoxCollider2D : Collider2D { }
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = new Vector2(1, 1);
+    }
 
     public struct ContactPoint2D
     {
