@@ -5,13 +5,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class ClassicTests
 {
-    static PlayerControl Player => Play.Find<PlayerControl>("Player");
-    static GameManager GM => GameManager.GM;
-    static Vector3 Camera => GameObject.Find("Main Camera").transform.position;
-
     static GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
 
     static GameObject Balloon => Tagged("Balloon").OrderByDescending(b => b.transform.position.x).First();
@@ -71,12 +68,12 @@ public class ClassicTests
     {
         var game = Play.Start(1);
         game.Command("1");
-        Player.transform.position = new Vector3(Camera.x, 9.6f, 0);
+        Player.transform.position = new Vector3(CameraPosition.x, 9.6f, 0);
         game.Command("1");
         Assert.InRange(Player.velocity.y, -2.3f, -2f);
         Assert.False(Player.dead);
 
-        Player.transform.position = new Vector3(Camera.x + 17.5f, 0, 0);
+        Player.transform.position = new Vector3(CameraPosition.x + 17.5f, 0, 0);
         game.Command("1");
         Assert.Equal(-3.25f, Player.velocity.x, 3);
         game.Command("1");
@@ -88,14 +85,14 @@ public class ClassicTests
     {
         var game = Play.Start(1);
         game.Command("1");
-        float x = Camera.x;
+        float x = CameraPosition.x;
         var wings = Play.Find<SpriteRenderer>("Wings");
         game.Command("1 SingleFlap");
         Assert.Equal("wingsFlap", wings.sprite.name);
         game.Command("1");
         Assert.Equal("wingsRest", wings.sprite.name);
         game.Command("58");
-        Assert.Equal(x - 3f, Camera.x, 1);
+        Assert.Equal(x - 3f, CameraPosition.x, 1);
     }
 
     [Fact]
@@ -155,12 +152,12 @@ public class ClassicTests
         game.Command("1");
         Assert.InRange(GM.score - score, 500, 510);
         Assert.True(GM.freeze);
-        float x = Camera.x;
+        float x = CameraPosition.x;
         game.Command("60");
-        Assert.Equal(x, Camera.x);
+        Assert.Equal(x, CameraPosition.x);
         game.Command("31");
         Assert.False(GM.freeze);
-        Assert.NotEqual(x, Camera.x);
+        Assert.NotEqual(x, CameraPosition.x);
         game.Command("1");
         Player.transform.position = new Vector3(-30, 4, 0);
         game.Command("1");
@@ -229,7 +226,7 @@ public class ClassicTests
         game.Command("pad " + pad);
         game.Command("1");
         GM.score = GM.highScore = 30000;
-        Player.transform.position = new Vector3(Camera.x, -10, 0);
+        Player.transform.position = new Vector3(CameraPosition.x, -10, 0);
         game.Command("2");
         Assert.True(GM.gameOver);
         Assert.True(Player.dead);
@@ -314,17 +311,17 @@ public class ClassicTests
     {
         var game = Play.Start(1);
         game.Command("30");
-        Vector3 player = Player.transform.position, camera = Camera;
+        Vector3 player = Player.transform.position, camera = CameraPosition;
         game.Command("1 Pause");
         game.Command("1");
         Assert.True(GM.paused);
         Assert.Equal(500f, Player.transform.position.x);
         Assert.InRange(Player.transform.position.y, 499.9f, 500f);
-        Assert.Equal(new Vector3(500, 500, -10), Camera);
+        Assert.Equal(new Vector3(500, 500, -10), CameraPosition);
         game.Command("1 Pause");
         Assert.False(GM.paused);
         Assert.InRange(Player.transform.position.y, player.y + 0.03f, player.y + 0.05f);
-        Assert.InRange(Camera.x, camera.x - 0.1f, camera.x);
+        Assert.InRange(CameraPosition.x, camera.x - 0.1f, camera.x);
     }
 
     [Fact]
@@ -398,7 +395,7 @@ public class ClassicTests
         var zone = GameObject.Find("SparkZone").GetComponent<SpawnSparks>();
         Assert.Equal(4, zone.numOfStarsOnScreen);
         var spark = zone.GetComponentInChildren<SparkBehavior>();
-        spark.transform.position = new Vector3(Camera.x, 9.9f, 0);
+        spark.transform.position = new Vector3(CameraPosition.x, 9.9f, 0);
         spark.vertSpeed = 2;
         game.Command("1");
         Assert.Equal(-2f, spark.vertSpeed);

@@ -3,11 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
+using static Play;
 
 public class ColossusTests
 {
-    static PlayerControl Player => Play.Find<PlayerControl>("Player");
-    static GameManager GM => GameManager.GM;
     static VignetteAndChromaticAberration Vignette => Play.Find<VignetteAndChromaticAberration>("Main Camera");
 
     static Game Landed()

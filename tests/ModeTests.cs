@@ -3,13 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
+using static Play;
 
 public class ModeTests
 {
-    static PlayerControl Player => Play.Find<PlayerControl>("Player");
-    static GameManager GM => GameManager.GM;
-    static Vector3 Camera => GameObject.Find("Main Camera").transform.position;
-
     static GameObject NearestBalloon => GameObject.FindGameObjectsWithTag("Balloon").OrderBy(b => Mathf.Abs(b.transform.position.x)).First();
 
     static GameObject Spark => GameObject.FindGameObjectsWithTag("Spark").First();
@@ -115,7 +112,7 @@ public class ModeTests
         Assert.InRange(GM.score - score, 300, 310);
         Assert.True(pushed.beingPushed);
         Assert.False(pushed.dead);
-        Player.transform.position = new Vector3(Camera.x, 5, 0);
+        Player.transform.position = new Vector3(CameraPosition.x, 5, 0);
         var still = balloons[1].GetComponent<GreenBalloonControl>();
         Spark.transform.position = still.transform.position;
         game.Command("1");
@@ -156,7 +153,7 @@ public class ModeTests
     {
         var game = Play.Start(2);
         game.Command("60");
-        Assert.InRange(Camera.x, 2.9f, 3f);
+        Assert.InRange(CameraPosition.x, 2.9f, 3f);
         Player.transform.position = new Vector3(0, -0.9f, 0);
         Player.velocity = new Vector2(0, 0);
         game.Command("1");

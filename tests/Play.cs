@@ -14,5 +14,9 @@ static class Play
 
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
+    public static PlayerControl Player => Find<PlayerControl>("Player");
+    public static GameManager GM => GameManager.GM;
+    public static Vector3 CameraPosition => GameObject.Find("Main Camera").transform.position;
+
     public static void Put(string name, float x, float y) => GameObject.Find(name).transform.position = new Vector3(x, y, 0);
 }
