@@ -10,12 +10,14 @@ public class HubTests
 {
     static GameSelectManager Manager => Play.Find<GameSelectManager>("GameSelectScreenManager");
 
-    static void PlayModes(params int[] indices)
+    // Marks those modes played and builds the hub again, so that its Start reads them.
+    static void ReloadWithPlayed(params int[] indices)
     {
         foreach (int i in indices)
         {
             PlayerPrefsX.SetBool("GameHasBeenPlayed" + i, true);
         }
+        Engine.Load(0);
     }
 
     [Fact]
@@ -50,8 +52,7 @@ public class HubTests
     public void PlayedModesShowTheirCheckMarksAndTheRedPlatformsStay()
     {
         var game = Play.Start(0);
-        PlayModes(0, 2);
-        Engine.Load(0);
+        ReloadWithPlayed(0, 2);
         game.Command("300");
         Assert.Equal(new[] { true, false, true, false, false, false, false, false }, Manager.checkMarkSprites.Select(s => s.enabled));
         Assert.All(Manager.redPlatforms, p => Assert.True(p.GetComponent<BoxCollider2D>().enabled));
@@ -62,8 +63,7 @@ public class HubTests
     public void OnceEveryModeIsPlayedTheRedPlatformsGoOneBySecondThenTheOutlineShows()
     {
         var game = Play.Start(0);
-        PlayModes(0, 1, 2, 3, 4, 5, 6, 7);
-        Engine.Load(0);
+        ReloadWithPlayed(0, 1, 2, 3, 4, 5, 6, 7);
         game.Command("61");
         Assert.Equal(new[] { false, true, true }, Manager.redPlatforms.Select(p => p.GetComponent<SpriteRenderer>().enabled));
         Assert.False(Play.Find<SpriteRenderer>("flapOutline").enabled);
@@ -88,9 +88,8 @@ public class HubTests
     public void ThreeResetButtonsWipeProgressAndSetEveryHighScoreTo25000()
     {
         var game = Play.Start(0);
-        PlayModes(0, 1, 2, 3, 4, 5, 6, 7);
         PlayerPrefs.SetInt("HighScore1", 40000);
-        Engine.Load(0);
+        ReloadWithPlayed(0, 1, 2, 3, 4, 5, 6, 7);
         game.Command("5 Reset1 Reset2");
         Assert.True(PlayerPrefsX.GetBool("GameHasBeenPlayed7"));
         game.Command("1 Reset1 Reset2 Reset3");
@@ -104,8 +103,7 @@ public class HubTests
     public void AResetDuringTheRemovalLetsItGoOn()
     {
         var game = Play.Start(0);
-        PlayModes(0, 1, 2, 3, 4, 5, 6, 7);
-        Engine.Load(0);
+        ReloadWithPlayed(0, 1, 2, 3, 4, 5, 6, 7);
         game.Command("61");
         Manager.ResetGame();
         Assert.True(Manager.redPlatforms[0].GetComponent<SpriteRenderer>().enabled);
