@@ -226,7 +226,7 @@ public class GreenBalloonControl : MonoBehaviour
             }
             else if (GameManager.GM.balloonRightMode)
             {
-                Instantiate(balloonSpawnerPrefab, new Vector3(-xPosToSpawnSpawner, transform.position.y, transform.position.z), Quaternion.identity);
+                Instantiate(balloonSpawnerPrefab, new Vector3(2 * transform.position.x - xPosToSpawnSpawner, transform.position.y, transform.position.z), Quaternion.identity);
             }
         }
     }

@@ -72,7 +72,7 @@ public class SpawnSparks : MonoBehaviour {
         else if (GameManager.GM.balloonRightMode)
         {
             // Mirrors the x offset for right-scrolling play.
-            Instantiate(sparkSpawnerToSpawn, new Vector3(-xPosToSpawnTheSpawner, transform.position.y, transform.position.z), Quaternion.identity);
+            Instantiate(sparkSpawnerToSpawn, new Vector3(2 * transform.position.x - xPosToSpawnTheSpawner, transform.position.y, transform.position.z), Quaternion.identity);
         }
     }
 }

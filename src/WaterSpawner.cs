@@ -45,7 +45,7 @@ public class WaterSpawner : MonoBehaviour
 		else if(GameManager.GM.balloonRightMode)
 		{
 			// Balloon-right mode mirrors the stored x offset to spawn on the other side.
-			Instantiate (screenOfWaterPrefab, new Vector3 (-xPosToSpawn, transform.position.y, transform.position.z), Quaternion.identity);
+			Instantiate (screenOfWaterPrefab, new Vector3 (2 * transform.position.x - xPosToSpawn, transform.position.y, transform.position.z), Quaternion.identity);
 		}
 	}
 }

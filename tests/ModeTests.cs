@@ -169,18 +169,30 @@ public class ModeTests
     {
         var game = Play.Start(2);
         game.Command("5");
+        // Round after round, a popped balloon's next spawner and a passed zone's next zone land ahead of it.
         GameObject balloon = GameObject.FindGameObjectsWithTag("Balloon").OrderBy(b => b.transform.position.x).First();
-        float x = balloon.transform.position.x;
-        Player.transform.position = balloon.transform.position;
-        game.Command("1");
-        Assert.Contains(GameObject.FindGameObjectsWithTag("Untagged"), g => g.name == "BalloonSpawner" && g.transform.position.x >= 130.5f - x && g.transform.position.x <= 138.52f - x);
-
-        Player.transform.position = new Vector3(43.5f, 0, 0);
-        game.Command("1");
-        Player.transform.position = new Vector3(51, 0, 0);
-        game.Command("1");
-        Assert.Null(GameObject.Find("SparkZone"));
-        Assert.Contains(GameObject.FindGameObjectsWithTag("MazeZone"), z => z.name == "CloudZone" && z.transform.position.x >= 115.5f && z.transform.position.x <= 120.52f);
+        for (int round = 0; round < 2; round++)
+        {
+            float x = balloon.transform.position.x;
+            Player.transform.position = balloon.transform.position;
+            game.Command("1");
+            GameObject spawner = GameObject.FindGameObjectsWithTag("Untagged").Single(g => g.name == "BalloonSpawner" && g.transform.position.x >= x + 130.5f && g.transform.position.x <= x + 138.52f);
+            game.Command("1");
+            balloon = GameObject.FindGameObjectsWithTag("Balloon").Single(b => b.transform.position.x == spawner.transform.position.x);
+        }
+        foreach (var (tag, low, high) in new[] { ("MazeZone", 160.5f, 165.52f), ("WaterZone", 230.19f, 230.21f) })
+        {
+            GameObject zone = GameObject.FindGameObjectsWithTag(tag).OrderBy(z => z.transform.position.x).First();
+            for (int round = 0; round < 2; round++)
+            {
+                float x = zone.transform.position.x;
+                Player.transform.position = new Vector3(x - 1.5f, 6, 0);
+                game.Command("1");
+                Player.transform.position = new Vector3(x + 6, 6, 0);
+                game.Command("1");
+                zone = GameObject.FindGameObjectsWithTag(tag).Single(z => z.transform.position.x >= x + low && z.transform.position.x <= x + high);
+            }
+        }
     }
 
     static void Until(Game game, System.Func<bool> done)
