@@ -22,9 +22,15 @@ public static class Scenes
     static GameManager gm;
     static Transform cam, canvas;
 
+    // The layer matrix: the dying player (layer 5) meets only the screen's top and bottom, so it
+    // falls through the level; the balloons of balloon light escape through the trailing side.
+    const int edgeLayer = 8, balloonLayer = 9, sideLayer = 10;
+
     public static void Build(int index)
     {
         SceneManager.sceneCountInBuildSettings = Count;
+        for (int layer = 0; layer < 32; layer++) Physics2D.IgnoreLayerCollision(5, layer, layer != edgeLayer);
+        Physics2D.IgnoreLayerCollision(balloonLayer, sideLayer, true);
         ahead = index == 2 ? new Vector2(1, 0) : index == 9 ? new Vector2(0, 1) : new Vector2(-1, 0);
         Manager(index);
         if (index == 0) Hub();
@@ -47,11 +53,12 @@ public static class Scenes
         return box;
     }
 
-    // The scripts move their own bodies, so none is left to forces.
-    static Rigidbody2D Body(GameObject go)
+    // The scripts move their own bodies; the engine only pushes those that are not kinematic out of
+    // what they run into.
+    static Rigidbody2D Body(GameObject go, bool kinematic = true)
     {
         var body = go.AddComponent<Rigidbody2D>();
-        body.isKinematic = true;
+        body.isKinematic = kinematic;
         return body;
     }
 
@@ -138,10 +145,10 @@ public static class Scenes
         script.windowDist = 3;
         if (index != 4)
         {
-            Box(Make("TopOfScreen", 0, 10.5f, cam, "TopOfScreen"), 40, 1);
+            Box(Make("TopOfScreen", 0, 10.5f, cam, "TopOfScreen"), 40, 1).gameObject.layer = edgeLayer;
             if (index != 0)
             {
-                Box(Make("BottomOfScreen", 0, -10.5f, cam, "BottomOfScreen"), 40, 1);
+                Box(Make("BottomOfScreen", 0, -10.5f, cam, "BottomOfScreen"), 40, 1).gameObject.layer = edgeLayer;
             }
             if (index == 9)
             {
@@ -152,7 +159,7 @@ public static class Scenes
             else if (index != 0)
             {
                 // The screen's trailing side carries the player along; past it things escape.
-                Box(Make("SideOfScreen", -ahead.x * 18.3f, 0, cam, "SideOfScreen"), 1, 22);
+                Box(Make("SideOfScreen", -ahead.x * 18.3f, 0, cam, "SideOfScreen"), 1, 22).gameObject.layer = sideLayer;
                 Box(Make("SparkDestroy", -ahead.x * 22, 0, cam, "SparkDestroy"), 1, 40);
             }
         }
@@ -237,7 +244,7 @@ public static class Scenes
     static PlayerControl Player(float x, float y)
     {
         var go = Make("Player", x, y, null, "Player");
-        Body(go);
+        Body(go, false);
         Box(go, 1, 1);
         Art(go, "player");
         go.AddComponent<Animator>();
@@ -363,7 +370,8 @@ public static class Scenes
     static void Level(int index)
     {
         var balloon = Make("GreenBalloon", 0, 0, null, "Balloon");
-        Body(balloon);
+        balloon.layer = index == 8 ? balloonLayer : 0;
+        Body(balloon, index != 8);
         Box(balloon, 1, 1.5f);
         Art(balloon, "greenBalloon");
         balloon.AddComponent<Animator>();
@@ -479,7 +487,7 @@ public static class Scenes
     static void Fish()
     {
         var go = Make("Player", 0, 0, null, "Player");
-        Body(go);
+        Body(go, false);
         Box(go, 1, 1);
         Art(go, "fish");
         go.AddComponent<RotateMe>().speed = 5;

@@ -137,15 +137,25 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Plain overlap physics: no forces and no push-apart. Once a frame every pair of enabled colliders
-    /// on active objects that overlap, where one has a simulated body and the pair is not ignored,
-    /// gets Enter on the first frame, Stay after and Exit when they part; a trigger on either side
-    /// makes them the trigger messages.
+    /// Plain overlap physics: no forces. Once a frame every pair of enabled colliders on active
+    /// objects that touch (within contactOffset), where one has a simulated body and neither the pair
+    /// nor their layers are ignored, gets Enter on the first frame, Stay after and Exit when they
+    /// part; a trigger on either side makes them the trigger messages. Between two solid colliders a
+    /// simulated body that is not kinematic is first moved out along the contact normal, half each
+    /// when both are.
     /// </summary>
     public static class Physics2D
     {
+        const float contactOffset = 0.01f;
         static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        {
+            if (ignore) { ignoredLayers.Add((layer1, layer2)); ignoredLayers.Add((layer2, layer1)); }
+            else { ignoredLayers.Remove((layer1, layer2)); ignoredLayers.Remove((layer2, layer1)); }
+        }
 
         public static void IgnoreCollision(Collider2D a, Collider2D b) => IgnoreCollision(a, b, true);
 
@@ -174,14 +184,34 @@ namespace UnityEngine
                     Collider2D a = colliders[i], b = colliders[j];
                     Rigidbody2D ra = bodies[a], rb = bodies[b];
                     bool simulated = (ra != null && ra.simulated) || (rb != null && rb.simulated);
-                    if (!simulated || a.gameObject == b.gameObject || (ra != null && ra == rb) || ignored.Contains((a, b))) continue;
+                    if (!simulated || a.gameObject == b.gameObject || (ra != null && ra == rb) || ignored.Contains((a, b))
+                        || ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     var p = a.Box();
                     var q = b.Box();
-                    if (p.minX < q.maxX && q.minX < p.maxX && p.minY < q.maxY && q.minY < p.maxY) now.Add((a, b));
+                    if (p.minX < q.maxX + contactOffset && q.minX < p.maxX + contactOffset && p.minY < q.maxY + contactOffset && q.minY < p.maxY + contactOffset)
+                    {
+                        now.Add((a, b));
+                        if (!a.isTrigger && !b.isTrigger) Separate(a, ra, b, rb);
+                    }
                 }
             foreach (var pair in now) Send(pair, touching.Contains(pair) ? "Stay" : "Enter");
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList()) Send(pair, "Exit");
             touching = now;
+        }
+
+        static bool Moves(Rigidbody2D body) => body != null && body.simulated && !body.isKinematic;
+
+        static void Separate(Collider2D a, Rigidbody2D ra, Collider2D b, Rigidbody2D rb)
+        {
+            if ((ra != null && !ra.simulated) || (rb != null && !rb.simulated) || !(Moves(ra) || Moves(rb))) return;
+            var p = a.Box();
+            var q = b.Box();
+            Vector2 normal = Normal(a, b);
+            float depth = normal.x != 0 ? Math.Min(p.maxX, q.maxX) - Math.Max(p.minX, q.minX) : Math.Min(p.maxY, q.maxY) - Math.Max(p.minY, q.minY);
+            if (depth <= 0) return;
+            float share = Moves(ra) && Moves(rb) ? depth / 2 : depth;
+            if (Moves(ra)) ra.transform.position += (Vector3)(normal * share);
+            if (Moves(rb)) rb.transform.position -= (Vector3)(normal * share);
         }
 
         static void Send((Collider2D a, Collider2D b) pair, string phase)

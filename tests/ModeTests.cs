@@ -132,6 +132,33 @@ public class ModeTests
     }
 
     [Fact]
+    public void BalloonLightFlyingIntoABalloonPushesItIntoASparkAndAnUntouchedOneStillEscapes()
+    {
+        var game = Play.Start(8);
+        game.Command("5");
+        var balloons = GameObject.FindGameObjectsWithTag("Balloon").OrderBy(b => Mathf.Abs(b.transform.position.x)).ToList();
+        var pushed = balloons[0].GetComponent<GreenBalloonControl>();
+        float x = pushed.transform.position.x;
+        Player.transform.position = pushed.transform.position + new Vector3(1, 0, 0);
+        Player.velocity = new Vector2(-3, 0);
+        game.Command("10");
+        Assert.InRange(pushed.transform.position.x, x - 0.3f, x - 0.1f);
+        Spark.transform.position = pushed.transform.position - new Vector3(0.8f, 0, 0);
+        game.Command("10");
+        Assert.True(pushed.dead);
+        Assert.True(pushed.GetComponentInChildren<LightFlareAndDie>().enabled);
+
+        GameObject still = balloons[1];
+        Player.transform.position = new Vector3(0, -0.5f, 0);
+        Player.velocity = new Vector2(0, 0);
+        x = CameraPosition.x + 17;
+        still.transform.position = new Vector3(x, 0, 0);
+        game.Command("200");
+        Assert.True(still == null);
+        Assert.Contains(GameObject.FindGameObjectsWithTag("Untagged"), g => g.name == "BalloonSpawner" && g.transform.position.x < x - 130);
+    }
+
+    [Fact]
     public void FlightWithATrailEachFlapPlaysItsSoundAndLeavesAFallingSparkBelow()
     {
         var game = Play.Start(6);
@@ -162,6 +189,20 @@ public class ModeTests
         Assert.True(Player.velocity.y < 0);
         game.Command("1 SingleFlap Horizontal=1");
         Assert.Equal(3f - 0.25f - Player.speedH, Player.velocity.x, 3);
+    }
+
+    [Fact]
+    public void BalloonRightPlatformsHoldThePlayerUpAcrossAPause()
+    {
+        var game = Play.Start(2);
+        game.Command("120");
+        Assert.InRange(Player.transform.position.y, -0.65f, -0.5f);
+        game.Command("Pause");
+        game.Command("60");
+        game.Command("Pause");
+        game.Command("60");
+        Assert.InRange(Player.transform.position.y, -0.65f, -0.5f);
+        Assert.False(Player.dead || GM.gameOver);
     }
 
     [Fact]

@@ -38,6 +38,16 @@ public class SharkAttackTests
     }
 
     [Fact]
+    public void TheRisingBottomCarriesTheFishInView()
+    {
+        var game = Play.Start(9);
+        while (!Fish.onBottomOfScreen) game.Command("1");
+        game.Command("600");
+        Assert.True(Fish.onBottomOfScreen);
+        Assert.InRange(Fish.transform.position.y, CameraY - 9.6f, CameraY - 9.4f);
+    }
+
+    [Fact]
     public void TheSharkKeepsUnderThePlayerAndClosesInAfterAttackTimeInItsZone()
     {
         var game = Play.Start(9);
