@@ -42,19 +42,19 @@ public class Game
     public void Command(string line)
     {
         string[] words = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || quit) return;
-        if (words[0] == "show")
+        if (quit) return;
+        if (words.Length > 0 && words[0] == "show")
         {
             Show();
             return;
         }
-        if (words[0] == "pad")
+        if (words.Length > 0 && words[0] == "pad")
         {
             string names = line.Trim().Substring(3).Trim();
             Input.SetJoystickNames(names.Length == 0 ? new string[0] : names.Split(',').Select(n => n.Trim()).ToArray());
             return;
         }
-        int frames = int.TryParse(words[0], out int n) ? n : 1;
+        int frames = words.Length > 0 && int.TryParse(words[0], out int n) ? n : 1;
         var buttons = words.Where(w => !int.TryParse(w, out _) && !w.Contains('=')).ToList();
         var axes = words.Where(w => w.Contains('=')).ToDictionary(w => w.Split('=')[0], w => float.Parse(w.Split('=')[1], CultureInfo.InvariantCulture));
         for (int i = 0; i < frames && !quit; i++)
@@ -81,7 +81,7 @@ public class Game
             foreach (var sr in g.GetComponents<SpriteRenderer>().Where(s => s.enabled))
                 parts.Add("sprite " + sr.sprite?.name + (sr.flipX ? " flipped" : "") + " " + sr.color);
             foreach (var graphic in g.GetComponents<Graphic>().Where(t => t.enabled))
-                parts.Add((graphic is Text text ? "text \"" + text.text.Replace("\n", "\\n") + "\"" : "image") + " " + graphic.canvasRenderer.GetColor());
+                parts.Add((graphic is Text text ? "text \"" + text.text.Replace("\n", "\\n") + "\"" : "image") + " " + graphic.color * graphic.canvasRenderer.GetColor());
             parts.AddRange(g.GetComponents<Slider>().Select(s => "slider " + s.value.ToString("0.00")));
             parts.AddRange(g.GetComponents<Light>().Where(l => l.enabled).Select(l => "light " + l.range.ToString("0.00")));
             if (g.tag == "MainCamera")

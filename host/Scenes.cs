@@ -145,10 +145,11 @@ public static class Scenes
         script.windowDist = 3;
         if (index != 4)
         {
-            Box(Make("TopOfScreen", 0, 10.5f, cam, "TopOfScreen"), 40, 1).gameObject.layer = edgeLayer;
+            // Wide enough that a player falling behind the trailing side still meets the bottom.
+            Box(Make("TopOfScreen", 0, 10.5f, cam, "TopOfScreen"), 60, 1).gameObject.layer = edgeLayer;
             if (index != 0)
             {
-                Box(Make("BottomOfScreen", 0, -10.5f, cam, "BottomOfScreen"), 40, 1).gameObject.layer = edgeLayer;
+                Box(Make("BottomOfScreen", 0, -10.5f, cam, "BottomOfScreen"), 60, 1).gameObject.layer = edgeLayer;
             }
             if (index == 9)
             {
@@ -225,19 +226,19 @@ public static class Scenes
             gsm.gameModeBalloons[mode - 1] = balloon;
         }
 
-        // The shark's cage: red platforms that go once every mode has been played.
+        // The shark's cage, two walls and a roof of red platforms that go once every mode has been played.
         Box(Art(Make("Shark", 17, -1.25f, null, "Shark"), "shark").gameObject, 2, 1.5f);
-        foreach (float y in new[] { 0.5f, 2, 3.5f })
+        foreach (var (x, y, width, height) in new[] { (15.25f, -0.5f, 0.5f, 2f), (18.75f, -0.5f, 0.5f, 2f), (17f, 1f, 4.5f, 1f) })
         {
-            Platform("RedPlatform", 17, y, 3).GetComponent<SpriteRenderer>().color = new Color(1, 0, 0, 1);
+            Platform("RedPlatform", x, y, width, height).GetComponent<SpriteRenderer>().color = new Color(1, 0, 0, 1);
         }
     }
 
-    static GameObject Platform(string name, float x, float y, float width)
+    static GameObject Platform(string name, float x, float y, float width, float height = 1)
     {
         var platform = Make(name, x, y, null, "Platform");
         Art(platform, "platform");
-        Box(platform, width, 1);
+        Box(platform, width, height);
         return platform;
     }
 
@@ -262,9 +263,9 @@ public static class Scenes
         player.platformLand = Sound(go, "platformLand");
         player.sizzleSFX = Clip("sizzle");
         var wings = Make("Wings", 0, 0, go.transform);
-        Art(wings, "wingsRest");
         var flap = wings.AddComponent<WingFlap>();
         flap.wings = new[] { new Sprite("wingsRest"), new Sprite("wingsFlap") };
+        wings.AddComponent<SpriteRenderer>().sprite = flap.wings[0];
         flap.resetTimerOG = 0.1f;
         return player;
     }
@@ -404,15 +405,18 @@ public static class Scenes
         // Each kind of spark zone places the next kind when it is passed: plain, cloud, river.
         Vector2 zoneSize = ahead.x != 0 ? new Vector2(8, 20) : new Vector2(40, 8);
         var plain = Zone("SparkZone", zoneSize, 4, Spark("Spark", s => { }));
-        var cloud = Zone("CloudZone", zoneSize, 3, Spark("CloudSpark", s => { s.cloudSpark = true; s.horSpeed = 0.5f; }));
-        Box(Make("Clouds", 0, 0, cloud.transform, "Clouds"), zoneSize.x, zoneSize.y, true);
+        // Any sideways speed is jittered and multiplied up to about 9 times, which no cloud holds until
+        // the player comes, so cloud sparks only rise and fall, turning at the cloud's top and bottom.
+        var cloud = Zone("CloudZone", zoneSize, 3, Spark("CloudSpark", s => { s.cloudSpark = true; s.horSpeed = 0; }));
+        Box(Make("Clouds", 0, 0, cloud.transform, "Clouds"), zoneSize.x, ahead.x != 0 ? 14 : zoneSize.y, true);
         var river = Zone("RiverZone", zoneSize, 3, Spark("RiverSpark", s => { s.riverSpark = true; s.vertSpeed = 0; s.horSpeed = 3; }));
         Box(Make("RiverPong", -5, 0, river.transform, "RiverPong"), 1, zoneSize.y, true);
         Box(Make("RiverPong", 5, 0, river.transform, "RiverPong"), 1, zoneSize.y, true);
         plain.GetComponent<SpawnSparks>().sparkSpawnerToSpawn = cloud;
         cloud.GetComponent<SpawnSparks>().sparkSpawnerToSpawn = river;
         river.GetComponent<SpawnSparks>().sparkSpawnerToSpawn = plain;
-        Object.Instantiate(plain, Along(45, 0), Quaternion.identity);
+        // Electric ave's energy lasts 5 s, so its first sparks are within reach.
+        Object.Instantiate(plain, Along(index == 5 ? 12 : 45, 0), Quaternion.identity);
         Object.Instantiate(cloud, Along(95, 0), Quaternion.identity);
         Object.Instantiate(river, Along(145, 0), Quaternion.identity);
 
@@ -537,6 +541,8 @@ public static class Scenes
         Label("InstructionsText1", 0, 0, canvas);
         Label("InstructionsText2", 0, 0, canvas);
 
+        // Four rivals and the player make the starting rank 05; the fifth death needs lava, past Colossus2.
+        Box(Make("Lava", 40, -0.75f, null, "Lava"), 4, 0.5f, true);
         Colossus("Colossus1", -30, 5);
         Colossus("Colossus2", 30, 5);
         Colossus("Colossus3", 0, 30);

@@ -147,6 +147,7 @@ namespace UnityEngine
         public static bool operator ==(Color p, Color q) =>
             MathF.Sqrt((p.r - q.r) * (p.r - q.r) + (p.g - q.g) * (p.g - q.g) + (p.b - q.b) * (p.b - q.b) + (p.a - q.a) * (p.a - q.a)) < 1e-5f;
         public static bool operator !=(Color p, Color q) => !(p == q);
+        public static Color operator *(Color p, Color q) => new Color(p.r * q.r, p.g * q.g, p.b * q.b, p.a * q.a);
         public override bool Equals(object o) => o is Color c && this == c;
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
 

@@ -152,6 +152,7 @@ public class ClassicTests
         game.Command("1");
         Assert.InRange(GM.score - score, 500, 510);
         Assert.True(GM.freeze);
+        Player.transform.position = new Vector3(0, -0.5f, 0);
         float x = CameraPosition.x;
         game.Command("60");
         Assert.Equal(x, CameraPosition.x);
@@ -193,12 +194,14 @@ public class ClassicTests
     {
         var game = Play.Start(1);
         game.Command("1");
+        // Above the start platform, just inside the trailing side, which scrolls on while the player falls.
+        GameObject.Find("Main Camera").transform.position = new Vector3(-17.4f, 0, -10);
         GameObject spark = Tagged("Spark").First();
         spark.transform.position = Player.transform.position;
         game.Command("1");
         Assert.True(Player.dead);
         Assert.True(Player.electroSFX.isPlaying);
-        game.Command("120");
+        game.Command("150");
         Assert.True(GM.gameOver);
         Assert.Equal("GAME OVER", Play.Find<Text>("GameOverText").text);
         Assert.True(Play.Find<Text>("GameOverText").enabled);

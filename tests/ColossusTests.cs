@@ -87,12 +87,11 @@ public class ColossusTests
     {
         var game = Landed();
         Player.ghostBalloonIndex = 3;
-        Player.deathTime = 0;
-        Player.transform.position = new Vector3(-30, 5, 0);
+        Player.transform.position = GameObject.Find("Lava").transform.position;
         game.Command("1");
-        game.Command("1510");
+        game.Command("300");
         Assert.True(GM.gameOver);
-        Assert.Equal(0, GM.rank);
+        Assert.Equal("00", Play.Find<Text>("RankText").text);
         Assert.True(Player.ghostBalloons[4].activeSelf);
     }
 

@@ -57,6 +57,10 @@ public class HubTests
         Assert.Equal(new[] { true, false, true, false, false, false, false, false }, Manager.checkMarkSprites.Select(s => s.enabled));
         Assert.All(Manager.redPlatforms, p => Assert.True(p.GetComponent<BoxCollider2D>().enabled));
         Assert.False(Play.Find<SpriteRenderer>("flapOutline").enabled);
+        Play.Put("Player", 13, -1);
+        Play.Find<PlayerControl>("Player").velocity = new Vector2(3, 0);
+        game.Command("90");
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]
@@ -70,6 +74,10 @@ public class HubTests
         game.Command("130");
         Assert.All(Manager.redPlatforms, p => Assert.False(p.GetComponent<BoxCollider2D>().enabled));
         Assert.True(Play.Find<SpriteRenderer>("flapOutline").enabled);
+        Play.Put("Player", 13, -1);
+        Play.Find<PlayerControl>("Player").velocity = new Vector2(3, 0);
+        game.Command("90");
+        Assert.Equal(9, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]
@@ -77,7 +85,7 @@ public class HubTests
     {
         var game = Play.Start(0);
         game.Command("10");
-        Play.Put("Player", 17, 4.3f);
+        Play.Put("Player", 17, 1.8f);
         game.Command("2");
         Assert.Equal("Locked...", Play.Find<Text>("TopScoreText").text);
         Assert.Equal("??", Play.Find<Text>("RankText").text);

@@ -15,9 +15,11 @@ public class LevelTests
         game.Command("5");
         var cloud = GameObject.Find("CloudSpark").GetComponent<SparkBehavior>();
         cloud.vertSpeed = 2;
-        cloud.transform.position = new Vector3(-95, 9.8f, 0);
+        cloud.transform.position = new Vector3(-95, 6.8f, 0);
         game.Command("20");
         Assert.Equal(-2f, cloud.vertSpeed);
+        game.Command("600");
+        Assert.All(GameObject.FindGameObjectsWithTag("Spark").Where(s => s.name == "CloudSpark"), s => Assert.InRange(s.transform.position.x, -99, -91));
 
         var river = GameObject.Find("RiverSpark").GetComponent<SparkBehavior>();
         river.horSpeed = 3;

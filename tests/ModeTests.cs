@@ -28,6 +28,8 @@ public class ModeTests
         var game = Play.Start(5);
         game.Command("60");
         GameObject spark = Spark;
+        // Within reach before the first 5 s of energy run out.
+        Assert.True(spark.transform.position.x > Player.transform.position.x - 3.25f * 4);
         spark.transform.position = Player.transform.position;
         game.Command("1");
         Assert.True(spark == null);
@@ -210,17 +212,7 @@ public class ModeTests
     {
         var game = Play.Start(2);
         game.Command("5");
-        // Round after round, a popped balloon's next spawner and a passed zone's next zone land ahead of it.
-        GameObject balloon = GameObject.FindGameObjectsWithTag("Balloon").OrderBy(b => b.transform.position.x).First();
-        for (int round = 0; round < 2; round++)
-        {
-            float x = balloon.transform.position.x;
-            Player.transform.position = balloon.transform.position;
-            game.Command("1");
-            GameObject spawner = GameObject.FindGameObjectsWithTag("Untagged").Single(g => g.name == "BalloonSpawner" && g.transform.position.x >= x + 130.5f && g.transform.position.x <= x + 138.52f);
-            game.Command("1");
-            balloon = GameObject.FindGameObjectsWithTag("Balloon").Single(b => b.transform.position.x == spawner.transform.position.x);
-        }
+        // Round after round, a passed zone places the next ahead of it, and a popped balloon its next spawner.
         foreach (var (tag, low, high) in new[] { ("MazeZone", 160.5f, 165.52f), ("WaterZone", 230.19f, 230.21f) })
         {
             GameObject zone = GameObject.FindGameObjectsWithTag(tag).OrderBy(z => z.transform.position.x).First();
@@ -233,6 +225,16 @@ public class ModeTests
                 game.Command("1");
                 zone = GameObject.FindGameObjectsWithTag(tag).Single(z => z.transform.position.x >= x + low && z.transform.position.x <= x + high);
             }
+        }
+        GameObject balloon = GameObject.FindGameObjectsWithTag("Balloon").OrderBy(b => b.transform.position.x).First();
+        for (int round = 0; round < 2; round++)
+        {
+            float x = balloon.transform.position.x;
+            Player.transform.position = balloon.transform.position;
+            game.Command("1");
+            GameObject spawner = GameObject.FindGameObjectsWithTag("Untagged").Single(g => g.name == "BalloonSpawner" && g.transform.position.x >= x + 130.5f && g.transform.position.x <= x + 138.52f);
+            game.Command("1");
+            balloon = GameObject.FindGameObjectsWithTag("Balloon").Single(b => b.transform.position.x == spawner.transform.position.x);
         }
     }
 
