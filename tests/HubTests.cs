@@ -20,6 +20,15 @@ public class HubTests
         Engine.Load(0);
     }
 
+    // Slides the player along the floor into the shark's cage; returns the scene then loaded.
+    static int SlideTowardTheShark(Game game)
+    {
+        Play.Put("Player", 13, -1);
+        Play.Find<PlayerControl>("Player").velocity = new Vector2(3, 0);
+        game.Command("90");
+        return SceneManager.GetActiveScene().buildIndex;
+    }
+
     [Fact]
     public void FlyingIntoAModeBalloonAndThenTheLoaderPlaysThatMode()
     {
@@ -57,10 +66,7 @@ public class HubTests
         Assert.Equal(new[] { true, false, true, false, false, false, false, false }, Manager.checkMarkSprites.Select(s => s.enabled));
         Assert.All(Manager.redPlatforms, p => Assert.True(p.GetComponent<BoxCollider2D>().enabled));
         Assert.False(Play.Find<SpriteRenderer>("flapOutline").enabled);
-        Play.Put("Player", 13, -1);
-        Play.Find<PlayerControl>("Player").velocity = new Vector2(3, 0);
-        game.Command("90");
-        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(0, SlideTowardTheShark(game));
     }
 
     [Fact]
@@ -74,10 +80,7 @@ public class HubTests
         game.Command("130");
         Assert.All(Manager.redPlatforms, p => Assert.False(p.GetComponent<BoxCollider2D>().enabled));
         Assert.True(Play.Find<SpriteRenderer>("flapOutline").enabled);
-        Play.Put("Player", 13, -1);
-        Play.Find<PlayerControl>("Player").velocity = new Vector2(3, 0);
-        game.Command("90");
-        Assert.Equal(9, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(9, SlideTowardTheShark(game));
     }
 
     [Fact]
