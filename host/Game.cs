@@ -42,19 +42,20 @@ public class Game
     public void Command(string line)
     {
         string[] words = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
+        string first = words.FirstOrDefault() ?? "";
         if (quit) return;
-        if (words.Length > 0 && words[0] == "show")
+        if (first == "show")
         {
             Show();
             return;
         }
-        if (words.Length > 0 && words[0] == "pad")
+        if (first == "pad")
         {
             string names = line.Trim().Substring(3).Trim();
             Input.SetJoystickNames(names.Length == 0 ? new string[0] : names.Split(',').Select(n => n.Trim()).ToArray());
             return;
         }
-        int frames = words.Length > 0 && int.TryParse(words[0], out int n) ? n : 1;
+        int frames = int.TryParse(first, out int n) ? n : 1;
         var buttons = words.Where(w => !int.TryParse(w, out _) && !w.Contains('=')).ToList();
         var axes = words.Where(w => w.Contains('=')).ToDictionary(w => w.Split('=')[0], w => float.Parse(w.Split('=')[1], CultureInfo.InvariantCulture));
         for (int i = 0; i < frames && !quit; i++)

@@ -151,18 +151,16 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
-        {
-            if (ignore) { ignoredLayers.Add((layer1, layer2)); ignoredLayers.Add((layer2, layer1)); }
-            else { ignoredLayers.Remove((layer1, layer2)); ignoredLayers.Remove((layer2, layer1)); }
-        }
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) => Ignore(ignoredLayers, layer1, layer2, ignore);
 
         public static void IgnoreCollision(Collider2D a, Collider2D b) => IgnoreCollision(a, b, true);
 
-        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore)
+        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore) => Ignore(ignored, a, b, ignore);
+
+        static void Ignore<T>(HashSet<(T, T)> pairs, T a, T b, bool ignore)
         {
-            if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
-            else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
+            if (ignore) { pairs.Add((a, b)); pairs.Add((b, a)); }
+            else { pairs.Remove((a, b)); pairs.Remove((b, a)); }
         }
 
         internal static void Reset()
@@ -170,8 +168,6 @@ namespace UnityEngine
             ignored.Clear();
             touching.Clear();
         }
-
-        static bool Live(Collider2D c) => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy;
 
         internal static void Simulate()
         {
@@ -204,10 +200,7 @@ namespace UnityEngine
         static void Separate(Collider2D a, Rigidbody2D ra, Collider2D b, Rigidbody2D rb)
         {
             if ((ra != null && !ra.simulated) || (rb != null && !rb.simulated) || !(Moves(ra) || Moves(rb))) return;
-            var p = a.Box();
-            var q = b.Box();
-            Vector2 normal = Normal(a, b);
-            float depth = normal.x != 0 ? Math.Min(p.maxX, q.maxX) - Math.Max(p.minX, q.minX) : Math.Min(p.maxY, q.maxY) - Math.Max(p.minY, q.minY);
+            var (normal, depth) = Contact(a, b);
             if (depth <= 0) return;
             float share = Moves(ra) && Moves(rb) ? depth / 2 : depth;
             if (Moves(ra)) ra.transform.position += (Vector3)(normal * share);
@@ -226,20 +219,20 @@ namespace UnityEngine
             if (self.gameObject.destroyed || !self.gameObject.activeInHierarchy) return;
             object message = other;
             if (!trigger)
-                message = new Collision2D { gameObject = other.gameObject, collider = other, contacts = new[] { new ContactPoint2D { normal = Normal(self, other) } } };
+                message = new Collision2D { gameObject = other.gameObject, collider = other, contacts = new[] { new ContactPoint2D { normal = Contact(self, other).normal } } };
             foreach (MonoBehaviour m in self.gameObject.GetComponents<MonoBehaviour>())
                 Engine.Message(m, (trigger ? "OnTrigger" : "OnCollision") + phase + "2D", message);
         }
 
-        // From the other collider toward this one, on the axis of least overlap.
-        static Vector2 Normal(Collider2D self, Collider2D other)
+        // The normal from the other collider toward this one, on the axis of least overlap, and that overlap.
+        static (Vector2 normal, float depth) Contact(Collider2D self, Collider2D other)
         {
             var p = self.Box();
             var q = other.Box();
             float overlapX = Math.Min(p.maxX, q.maxX) - Math.Max(p.minX, q.minX);
             float overlapY = Math.Min(p.maxY, q.maxY) - Math.Max(p.minY, q.minY);
-            if (overlapX < overlapY) return new Vector2(p.minX + p.maxX >= q.minX + q.maxX ? 1 : -1, 0);
-            return new Vector2(0, p.minY + p.maxY >= q.minY + q.maxY ? 1 : -1);
+            if (overlapX < overlapY) return (new Vector2(p.minX + p.maxX >= q.minX + q.maxX ? 1 : -1, 0), overlapX);
+            return (new Vector2(0, p.minY + p.maxY >= q.minY + q.maxY ? 1 : -1), overlapY);
         }
     }
 
