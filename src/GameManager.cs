@@ -180,8 +180,8 @@ public class GameManager : MonoBehaviour {
 
 		// Controller detection runs only after two seconds with no flap input, and any flap resets
 		// the countdown, so the device is never re-detected in the middle of play.
-		if (!Input.GetButtonDown ("SingleFlap")
-		   && !Input.GetButton ("MultiFlap")
+		if (!Input.GetButtonDown ("SingleFlap"+xBoxX)
+		   && !Input.GetButton ("MultiFlap"+xBoxX)
 		   ) {
             controllerCheckTimer -= Time.deltaTime;
             if (controllerCheckTimer <= 0f) {
@@ -326,6 +326,7 @@ public class GameManager : MonoBehaviour {
 		if (scoreText != null) {
 			scoreText.text = score.ToString ("000000");
 		}
+		HighScoreCheck (); // call the high score check
 	}
 
 	public void RankCheck() {
@@ -380,7 +381,7 @@ public class GameManager : MonoBehaviour {
 				paused = true;
 				// Pausing also sets freeze, and unpausing always clears it. A freeze that was
 				// running when the game paused therefore ends on resume, whatever time it had
-				// left.
+				// left, and its length and the light are restored as when it runs out.
 				freeze = true;
 				GameObject[] tmpBalloons = GameObject.FindGameObjectsWithTag ("SceneBalloon");
 				foreach (GameObject balloon in tmpBalloons) {
@@ -410,6 +411,9 @@ public class GameManager : MonoBehaviour {
 				//unpause
 				paused = false;
 				freeze = false;
+				freezeTime = freezeTimeOG;
+				if (balloonLightMode)
+					player.pointLight.range = 10f;
 				if (!GM.sharkAttackMode) {
 					player.transform.position = new Vector3 (playerPosWhenPausing.x, playerPosWhenPausing.y + 0.05f, playerPosWhenPausing.z);
 				} else {
@@ -431,10 +435,9 @@ public class GameManager : MonoBehaviour {
 		// Input.GetJoystickNames(), so the loops below can write into it by the same index.
 		Array.Resize (ref currentControllers, Input.GetJoystickNames ().Length);
 		int countEmpty = 0;
-		// On macOS an empty joystick list switches to keyboard, but a list of only empty names
-		// leaves the previous device flags in place.
+		// On macOS an empty joystick list, or one of only empty names, switches to keyboard.
 		if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor) {
-			if (Input.GetJoystickNames ().Length == 0) {
+			if (Array.TrueForAll (Input.GetJoystickNames (), string.IsNullOrEmpty)) {
 				xBoxX = string.Empty;
 				keyboard = true;
 				theControllerIs = 0;

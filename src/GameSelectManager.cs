@@ -129,9 +129,8 @@ public class GameSelectManager : MonoBehaviour
         }
 
         // The controller scan is skipped while the player is flapping and re-runs only after
-        // controllerCheckTimerOG seconds without flaps. This test uses the unsuffixed button
-        // names, unlike the lines around it.
-        if (!Input.GetButtonDown("SingleFlap") && !Input.GetButton("MultiFlap"))
+        // controllerCheckTimerOG seconds without flaps.
+        if (!Input.GetButtonDown("SingleFlap" + xBoxX) && !Input.GetButton("MultiFlap" + xBoxX))
         {
             controllerCheckTimer -= Time.deltaTime;
 
@@ -342,11 +341,11 @@ public class GameSelectManager : MonoBehaviour
 
         int numOfEmptyStrings = 0;
 
-        // On macOS an empty joystick list means keyboard; the PlayStation pad also reports a
-        // longer name there than on other platforms.
+        // On macOS an empty joystick list, or one of only empty names, means keyboard; the
+        // PlayStation pad also reports a longer name there than on other platforms.
         if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
         {
-            if (Input.GetJoystickNames().Length == 0)
+            if (System.Array.TrueForAll(Input.GetJoystickNames(), string.IsNullOrEmpty))
             {
                 xBoxX = "";
                 keyboard = true;

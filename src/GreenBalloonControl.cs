@@ -19,6 +19,7 @@ public class GreenBalloonControl : MonoBehaviour
     public AudioClip balloonPop;
 
     public bool beingPushed;
+    bool scored;
 
     void Start()
     {
@@ -89,8 +90,9 @@ public class GreenBalloonControl : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D col)
     {
-        // The dead check keeps a second contact from scoring the same balloon twice.
-        if (!dead && col.gameObject.tag == "Player")
+        // The dead check, and in light mode the scored one, keeps a second contact from scoring
+        // the same balloon twice.
+        if (!dead && !scored && col.gameObject.tag == "Player")
         {
             if (!sceneSelector)
             {
@@ -155,6 +157,7 @@ public class GreenBalloonControl : MonoBehaviour
                 else
                 {
                     beingPushed = true;
+                    scored = true;
                 }
             }
             else

@@ -277,7 +277,7 @@ public class PlayerControl : MonoBehaviour {
             {
                 regenGrip = false;
             }
-            if (flapGripAmount < flapGripAmountOG && regenGrip)
+            if (gripMeter.transform.localScale != gripSize)
             {
                 gripMeter.transform.localScale = Vector3.Lerp(gripMeter.transform.localScale, gripSize, gripSpeed * Time.deltaTime);
             }

@@ -55,9 +55,9 @@ public class SunControl : MonoBehaviour
 	void Update () 
 	{
 
-        // The enabled check makes this run once, so the looping laugh is not restarted every
+        // The loop check makes this run once, so the looping laugh is not restarted every
         // frame.
-        if(GameManager.GM.gameOver && !sunLaughAnim.enabled)
+        if(GameManager.GM.gameOver && !audioSource.loop)
         {
 			sunLaughAnim.enabled = true;
 			audioSource.loop = true;
@@ -196,7 +196,7 @@ public class SunControl : MonoBehaviour
 				moveTimer = moveTimerOG;
 
 				lastMovementIndex = movementIndex;
-				sunLaughAnim.enabled = false;
+				sunLaughAnim.enabled = GameManager.GM.gameOver;
 				moving = true;
 			}
 

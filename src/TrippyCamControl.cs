@@ -68,7 +68,7 @@ public class TrippyCamControl : MonoBehaviour
 					if(Convert.ToString(orderOfEffects[0].GetType()) == "SwingMeScript")
 					{
 						// Resets the tilt left by the swing before that script is disabled.
-						transform.rotation = new Quaternion(0,0,0,0);
+						transform.rotation = Quaternion.identity;
 					}
 						
 

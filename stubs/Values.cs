@@ -98,13 +98,12 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
-        // A zero quaternion has no rotation to keep, so it becomes the identity.
         internal Quaternion normalized
         {
             get
             {
                 float m = MathF.Sqrt(Dot(this, this));
-                return m < 1e-6f ? identity : new Quaternion(x / m, y / m, z / m, w / m);
+                return new Quaternion(x / m, y / m, z / m, w / m);
             }
         }
 

@@ -67,9 +67,11 @@ public class ColossusTests
     {
         var game = Landed();
         Vector3 start = Player.startPos;
+        GM.score = 24900;
         Player.transform.position = new Vector3(30, 5, 0);
         game.Command("1");
         Assert.True(Player.dead);
+        Assert.Equal("025200", Play.Find<Text>("TopScoreText").text);
         Assert.True(GM.deathTune.isPlaying);
         Assert.True(Play.Find<GreenBalloonControl>("Colossus2").dead);
         float vignette = Vignette.intensity;

@@ -115,6 +115,12 @@ public class ModeTests
         Assert.True(pushed.beingPushed);
         Assert.False(pushed.dead);
         Player.transform.position = new Vector3(CameraPosition.x, 5, 0);
+        game.Command("1");
+        Player.transform.position = pushed.transform.position;
+        game.Command("1");
+        Assert.InRange(GM.score - score, 300, 320);
+        Assert.Equal(1, GM.consecutiveBalloons);
+        Player.transform.position = new Vector3(CameraPosition.x, 5, 0);
         var still = balloons[1].GetComponent<GreenBalloonControl>();
         Spark.transform.position = still.transform.position;
         game.Command("1");
