@@ -78,7 +78,7 @@ public class GreenBalloonControl : MonoBehaviour
             if (move)
             {
                 // A dead balloon keeps counting down but stops moving.
-                movement = new Vector3(0, 0, 0);
+                movement = Vector3.zero;
             }
             timeToDie -= Time.deltaTime;
             if (timeToDie <= 0f)

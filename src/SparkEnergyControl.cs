@@ -13,8 +13,8 @@ public class SparkEnergyControl : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // speed is a step per frame, not per second.
-        transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(0f,0f,0f), speed);
-        if(transform.localPosition == new Vector3 (0f, 0f, 0f))
+        transform.localPosition = Vector3.MoveTowards(transform.localPosition, Vector3.zero, speed);
+        if(transform.localPosition == Vector3.zero)
         {
             // The energy timer is capped at 5.
             if (GameManager.GM.energyTimer < 5)

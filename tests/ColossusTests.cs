@@ -56,7 +56,7 @@ public class ColossusTests
         game.Command("1");
         Assert.True(tune.isPlaying);
         Assert.False(GM.ambientWind.isPlaying);
-        Player.transform.position = new Vector3(0, 0, 0);
+        Player.transform.position = Vector3.zero;
         game.Command("1");
         Assert.False(tune.isPlaying);
         Assert.True(GM.ambientWind.isPlaying);
