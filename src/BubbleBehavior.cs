@@ -23,9 +23,9 @@ public class BubbleBehavior : MonoBehaviour
                 // A random ±0.2 on vertical speed keeps neighbouring bubbles from rising in step.
                 var fauxWeaveSpeed = UnityEngine.Random.Range(-0.2f, 0.2f);
                 vertSpeed = vertSpeed + fauxWeaveSpeed;
-                // GetComponentInParent checks this object first, so this is this bubble's own
-                // starting x. It is fixed here and does not follow the later drift.
-                xPosToSpawnTheSpawner = GetComponentInParent<Transform>().position.x - UnityEngine.Random.Range(45f, 50f);
+                // This is the bubble's own starting x. It is fixed here and does not follow the
+                // later drift.
+                xPosToSpawnTheSpawner = transform.position.x - UnityEngine.Random.Range(45f, 50f);
                 sr = GetComponent<SpriteRenderer>();
         }
 

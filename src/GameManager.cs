@@ -383,8 +383,7 @@ public class GameManager : MonoBehaviour {
 				// running when the game paused therefore ends on resume, whatever time it had
 				// left, and its length and the light are restored as when it runs out.
 				freeze = true;
-				GameObject[] tmpBalloons = GameObject.FindGameObjectsWithTag ("SceneBalloon");
-				foreach (GameObject balloon in tmpBalloons) {
+				foreach (GameObject balloon in GameObject.FindGameObjectsWithTag ("SceneBalloon")) {
 					balloon.GetComponent<Animator> ().enabled = true;
 				}
 				if (!GM.sharkAttackMode) {

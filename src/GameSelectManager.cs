@@ -56,9 +56,7 @@ public class GameSelectManager : MonoBehaviour
         gameOverTextImage.GetComponent<Text>().enabled = false;
         gameOverRect = gameOverTextImage.GetComponent<RectTransform>();
 
-        GameObject[] _temp = GameObject.FindGameObjectsWithTag("Platform");
-
-        foreach (GameObject g in _temp)
+        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Platform"))
         {
             if (g.name == "RedPlatform")
             {
@@ -252,8 +250,7 @@ public class GameSelectManager : MonoBehaviour
         sceneLoadingBalloon.SetActive(true);
         sceneLoadingBalloon.GetComponent<slbScript>().sceneToLoad = sceneToLoad;
 
-        GameObject[] _temp = GameObject.FindGameObjectsWithTag("SceneBalloon");
-        foreach (GameObject g in _temp)
+        foreach (GameObject g in GameObject.FindGameObjectsWithTag("SceneBalloon"))
         {
             if(g == balloonToTurnOff)
             {
@@ -279,8 +276,7 @@ public class GameSelectManager : MonoBehaviour
 
     public void ResetAllBalloons()
     {
-        GameObject[] _temp = GameObject.FindGameObjectsWithTag("SceneBalloon");
-        foreach (GameObject g in _temp)
+        foreach (GameObject g in GameObject.FindGameObjectsWithTag("SceneBalloon"))
         {
             g.GetComponent<BoxCollider2D>().enabled = true;
             g.GetComponent<Animator>().enabled = true;

@@ -28,11 +28,11 @@ public class GreenBalloonControl : MonoBehaviour
         {
             // The respawn offset is fixed once at start: normally 130.51 to 138.51 units to the
             // left on x; in shark mode it is that much higher on y.
-            xPosToSpawnSpawner = GetComponentInParent<Transform>().position.x - Random.Range(130.51f, 138.51f);
+            xPosToSpawnSpawner = transform.position.x - Random.Range(130.51f, 138.51f);
         }
         else
         {
-            xPosToSpawnSpawner = GetComponentInParent<Transform>().position.y + Random.Range(130.51f, 138.51f);
+            xPosToSpawnSpawner = transform.position.y + Random.Range(130.51f, 138.51f);
         }
 
         if (GameManager.GM.colossusMode)
@@ -47,7 +47,7 @@ public class GreenBalloonControl : MonoBehaviour
     {
         if (move)
         {
-            transform.position += new Vector3(movement.x, movement.y, movement.z);
+            transform.position += movement;
 
             if (GameManager.GM.sharkAttackMode)
             {

@@ -444,10 +444,8 @@ public class PlayerControl : MonoBehaviour {
             {
                 if (col.gameObject.name == "RedPlatform")
                 {
-                    Text topSText = GameObject.Find("TopScoreText").GetComponent<Text>();
-                    Text rankTxt = GameObject.Find("RankText").GetComponent<Text>();
-                    topSText.text = "Locked...";
-                    rankTxt.text = "??";
+                    GameObject.Find("TopScoreText").GetComponent<Text>().text = "Locked...";
+                    GameObject.Find("RankText").GetComponent<Text>().text = "??";
                     GameObject.Find("GameSelectScreenManager").GetComponent<GameSelectManager>().ResetAllBalloons();
                 }
             }

@@ -13,7 +13,7 @@ public class PlayerPrefsX
     public static bool GetBool(string name)
     {
         // A missing key reads as 0 and so returns false.
-        return PlayerPrefs.GetInt(name) == 1 ? true : false;
+        return PlayerPrefs.GetInt(name) == 1;
     }
 
     public static bool GetBool(string name, bool defaultValue)

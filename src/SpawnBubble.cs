@@ -11,7 +11,7 @@ public class SpawnBubble : MonoBehaviour {
 
     public void SpawnZeeBubble()
     {
-        Instantiate(prefabToSpawn, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity, gameObject.transform);
+        Instantiate(prefabToSpawn, transform.position, Quaternion.identity, gameObject.transform);
         numOfBubs += 1;
     }
 

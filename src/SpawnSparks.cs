@@ -14,11 +14,11 @@ public class SpawnSparks : MonoBehaviour {
         {
             // The next spawner is placed 160.51 to 165.51 units away, left along x, or up along y
             // in sharkAttackMode.
-            xPosToSpawnTheSpawner = GetComponentInParent<Transform>().position.x - Random.Range(160.51f, 165.51f);
+            xPosToSpawnTheSpawner = transform.position.x - Random.Range(160.51f, 165.51f);
         }
         else
         {
-            xPosToSpawnTheSpawner = GetComponentInParent<Transform>().position.y + Random.Range(160.51f, 165.51f);
+            xPosToSpawnTheSpawner = transform.position.y + Random.Range(160.51f, 165.51f);
         }
 	}
 	
@@ -52,7 +52,7 @@ public class SpawnSparks : MonoBehaviour {
         }
         else
         {
-            Instantiate(prefabToSpawn, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity, gameObject.transform);
+            Instantiate(prefabToSpawn, transform.position, Quaternion.identity, gameObject.transform);
             numOfStarsOnScreen += 1;
         }
     }

@@ -40,10 +40,8 @@ public class TrippyCamControl : MonoBehaviour
 
 		foreach ( Component effect in effectsList)
 		{
-			var newEff = Convert.ToString(effect.GetType());
-
 			// Every effect starts disabled; they are enabled only by ApplyRandomEffect.
-			TurnOffAllEffects(newEff);
+			TurnOffAllEffects(Convert.ToString(effect.GetType()));
 
 		}
 		
@@ -98,18 +96,7 @@ public class TrippyCamControl : MonoBehaviour
 	public bool EffectIsOn(int effectIndex)
 	{
 		// effectIndex must be a valid index into effectsList.
-		bool anEffect;
-
-		//if the effect is currently on
-		if((GetComponent (effectsList[effectIndex].GetType()) as MonoBehaviour).enabled
-		   == true)
-			anEffect = true;
-		//else it's off
-		else
-			anEffect = false;
-
-		//return whatever came out of that if statement
-		return anEffect;
+		return (GetComponent (effectsList[effectIndex].GetType()) as MonoBehaviour).enabled;
 	}
 	
 	//turns off the effect of the given type
