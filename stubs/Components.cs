@@ -323,8 +323,7 @@ namespace UnityEngine.SceneManagement
         internal static void LoadPending()
         {
             if (pending < 0) return;
-            int index = pending;
-            Engine.Load(index);
+            Engine.Load(pending);
         }
 
         internal static void Build(int index)
