@@ -12,15 +12,15 @@ public class BalloonSpawner : MonoBehaviour
                         // The range comes from the camera's half-height, inset 3 at the low end
                         // and 2 at the high end. For example, size 10 gives -7 to 8. It is
                         // measured from 0, not from the camera's position.
-                        var rando = UnityEngine.Random.Range(-Camera.main.orthographicSize + 3, Camera.main.orthographicSize - 2);
-                        Instantiate(greenBalloonPrefab, new Vector3(transform.position.x, rando, transform.position.z), Quaternion.identity);
+                        var randomY = UnityEngine.Random.Range(-Camera.main.orthographicSize + 3, Camera.main.orthographicSize - 2);
+                        Instantiate(greenBalloonPrefab, new Vector3(transform.position.x, randomY, transform.position.z), Quaternion.identity);
                 }
                 else
                 {
-                        var rando = UnityEngine.Random.Range(-Camera.main.orthographicSize + 3, Camera.main.orthographicSize - 2);
+                        var randomX = UnityEngine.Random.Range(-Camera.main.orthographicSize + 3, Camera.main.orthographicSize - 2);
                         // In shark attack mode the same range picks x instead of y, matching that
                         // mode's vertical scroll.
-                        Instantiate(greenBalloonPrefab, new Vector3(rando, transform.position.y, transform.position.z), Quaternion.identity);
+                        Instantiate(greenBalloonPrefab, new Vector3(randomX, transform.position.y, transform.position.z), Quaternion.identity);
                 }
         }
 

@@ -346,13 +346,13 @@ public class PlayerControl : MonoBehaviour {
             closestDist = 9999;
             closestColossus = transform;
         }
-        foreach (GameObject colossustine in GameObject.FindGameObjectsWithTag("Balloon"))
+        foreach (GameObject colossus in GameObject.FindGameObjectsWithTag("Balloon"))
         {
-            float dist = Vector3.Distance(balloons.transform.position, colossustine.transform.position);
+            float dist = Vector3.Distance(balloons.transform.position, colossus.transform.position);
             if (dist < closestDist)
             {
                 closestDist = dist;
-                closestColossus = colossustine.transform;
+                closestColossus = colossus.transform;
             }
         }
     }

@@ -27,11 +27,11 @@ public class TrippyCamControl : MonoBehaviour
 		//iterate through every image effect attached to this gameObject.
 		foreach(Component comp in GetComponents<Component>())
 		{
-			//Get the Type of the comps so that we can cast them into generics to get information.
-			var comps = Convert.ToString(comp.GetType());
+			//Get the full name of the component's type.
+			var typeName = Convert.ToString(comp.GetType());
 			
 			//only the parts of our image effect pipeline are added
-			if(comps.Contains("UnityStandardAssets.ImageEffects"))
+			if(typeName.Contains("UnityStandardAssets.ImageEffects"))
 				effectsList.Add (comp);
 		}
 
@@ -41,7 +41,7 @@ public class TrippyCamControl : MonoBehaviour
 		foreach ( Component effect in effectsList)
 		{
 			// Every effect starts disabled; they are enabled only by ApplyRandomEffect.
-			TurnOffAllEffects(Convert.ToString(effect.GetType()));
+			TurnOffEffect(Convert.ToString(effect.GetType()));
 
 		}
 		
@@ -100,7 +100,7 @@ public class TrippyCamControl : MonoBehaviour
 	}
 	
 	//turns off the effect of the given type
-	public void TurnOffAllEffects(string camEffectType)
+	public void TurnOffEffect(string camEffectType)
 	{
 		(GetComponent (camEffectType) as MonoBehaviour).enabled = false; 	
 	}
